@@ -305,7 +305,7 @@ public class CPKPicture : MonoBehaviour {
 
 	// Add Black lines to the output.
 	List<Color32> AddLines(List<Color32> colors32, bool clear){
-		Texture2D linesTex = (lines.GetComponent<Renderer>().sharedMaterial.mainTexture as Texture2D);
+		Texture2D linesTex = (this.lines.GetComponent<Renderer>().sharedMaterial.mainTexture as Texture2D);
 		Color[] lines = linesTex.GetPixels ();
 		if (clear) { // Clear the output before.
 			colors32.Clear ();

@@ -110,11 +110,11 @@ public class PerfilArtista : MonoBehaviour
 			string nameArtist = GetData(id.ToString(), attributes[0]);
 			// protección Sqlite3 almacena '0' y '1' en lugar de 0=false, 1=true
 			bool music;
-			// Convert.ToBoolean only accepts "True"/"False" text. Any other value, such as "1",
-			// throws, and music falls back to true.
+			// The stored "1"/"0" is read as a number, then as a boolean. Only an unreadable value
+			// falls back to true for music and false for nav.
 			try
 			{
-				music = System.Convert.ToBoolean(GetData(id.ToString(), attributes[1]));
+				music = System.Convert.ToBoolean(System.Convert.ToInt32(GetData(id.ToString(), attributes[1])));
 			}
 			catch (System.Exception e)
 			{
@@ -124,7 +124,7 @@ public class PerfilArtista : MonoBehaviour
 			bool nav;
 			try
 			{
-				nav = System.Convert.ToBoolean(GetData(id.ToString(), attributes[2]));
+				nav = System.Convert.ToBoolean(System.Convert.ToInt32(GetData(id.ToString(), attributes[2])));
 			}
 			catch (System.Exception e)
 			{

@@ -151,8 +151,8 @@ public class TodosArtistas : MonoBehaviour
 		bool music;
 		try
 		{
-			// Same rule as the music column: only "True"/"False" parse, anything else gives true.
-			music = System.Convert.ToBoolean(GetData(idArtist.ToString(), attributes[2]));
+			// The stored "1"/"0" is read as a number, then as a boolean.
+			music = System.Convert.ToBoolean(System.Convert.ToInt32(GetData(idArtist.ToString(), attributes[2])));
 		}
 		catch (System.Exception e)
 		{
@@ -162,7 +162,7 @@ public class TodosArtistas : MonoBehaviour
 		bool nav;
 		try
 		{
-			nav = System.Convert.ToBoolean(GetData(idArtist.ToString(), attributes[3]));
+			nav = System.Convert.ToBoolean(System.Convert.ToInt32(GetData(idArtist.ToString(), attributes[3])));
 		}
 		catch (System.Exception e)
 		{
