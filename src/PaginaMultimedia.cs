@@ -33,7 +33,7 @@ public class PaginaMultimedia : MonoBehaviour
         }
     }
 
-    void OnDisable()
+    void OnDestroy()
     {
         for (int i = 0; i < elems.Count; i++)
         {

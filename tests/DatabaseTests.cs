@@ -33,4 +33,35 @@ public class DatabaseTests
         Assert.Equal(1, db.TableNumRows("Artistas"));
         db.CloseDB();
     }
+
+    [Fact]
+    public void EmptyTableGivesZeroIdsDeleteTableKeepsTheTableReopenKeepsRows()
+    {
+        DBConnection db = Open();
+        Assert.Equal(0, db.SelectLastID("Artistas"));
+        Assert.Equal(0, db.SelectFirstID("Artistas"));
+        db.InsertIntoSingle("Artistas", "Nombre", "Ana");
+        db.CloseDB();
+        db.OpenDB();
+        Assert.Equal(1, db.TableNumRows("Artistas"));
+        Assert.True(db.DeleteTable("Artistas"));
+        Assert.True(db.TableEmpty("Artistas"));
+        Assert.Equal(1, db.InsertIntoSingle("Artistas", "Nombre", "Bea"));
+        Assert.False(db.TableEmpty("Artistas"));
+        db.CloseDB();
+    }
+
+    [Fact]
+    public void CreateTableAndInsertIntoSingleReportFailure()
+    {
+        DBConnection db = Open();
+        string[] cols = { "ID", "Nombre" };
+        string[] types = { "INTEGER PRIMARY KEY", "TEXT" };
+        Assert.True(db.CreateTable("Logros", cols, types));
+        Assert.False(db.CreateTable("Logros", cols, types));
+        Assert.Equal(1, db.InsertIntoSingle("Logros", "Nombre", "Primero"));
+        Assert.Equal("Primero", ((ArrayList)db.SingleSelectWhere("Logros", "Nombre", "ID", "=", "1")[0])[0]);
+        Assert.Equal(0, db.InsertIntoSingle("Nada", "Nombre", "x"));
+        db.CloseDB();
+    }
 }
