@@ -11,15 +11,6 @@ using Xunit;
 
 public class DeviceTests
 {
-    // Own internal storage folder, so the gallery beside it is this test's.
-    static string Reset()
-    {
-        string dir = Path.Combine(Host.Reset(), "files");
-        Directory.CreateDirectory(dir);
-        Application.persistentDataPath = dir;
-        return dir;
-    }
-
     static Texture2D Pattern(int w, int h)
     {
         Texture2D t = new Texture2D(w, h);
@@ -123,7 +114,7 @@ public class DeviceTests
     [Fact]
     public void Job15_CameraShotBecomesTheVersionar4Background()
     {
-        string dir = Reset();
+        string dir = Host.Reset();
         Host.Managers();
         Versionar4CameraGallery g = Gallery();
         AndroidCamera.NextCameraShot = Path.Combine(dir, "shot.png");
@@ -138,7 +129,7 @@ public class DeviceTests
     [Fact]
     public void FailedPicksChangeNothingGalleryPickLoadsNavScene()
     {
-        Reset();
+        Host.Reset();
         Host.Managers().navSession = true;
         Versionar4CameraGallery g = Gallery();
         Texture2D old = Host.Texture(1, 1, Color.red);
@@ -161,7 +152,7 @@ public class DeviceTests
     [Fact]
     public void Job17_ImagesSavedLoadedDeletedAndPicked()
     {
-        string dir = Reset();
+        string dir = Host.Reset();
         CameraImagePicker p = Host.Script<CameraImagePicker>("Picker");
         Texture2D t = Pattern(3, 2);
         p.StartCoroutine(p.SaveImage(t, "j"));
@@ -189,7 +180,7 @@ public class DeviceTests
     [Fact]
     public void LoadingAMissingFileKeepsTheTexture()
     {
-        string dir = Reset();
+        string dir = Host.Reset();
         CameraImagePicker p = Host.Script<CameraImagePicker>("Picker");
         Texture2D old = Host.Texture(1, 1, Color.red);
         p.textureStorage = old;
@@ -203,7 +194,7 @@ public class DeviceTests
     [Fact]
     public void Job18_ShareGetsExactlyTheSpritePixels()
     {
-        string dir = Reset();
+        string dir = Host.Reset();
         Texture2D atlas = Pattern(4, 4);
         Image img = Host.Obj("Img").AddComponent<Image>();
         img.sprite = Sprite.Create(atlas, new Rect(1, 2, 2, 2), new Vector2(0.5f, 0.5f));

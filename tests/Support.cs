@@ -22,11 +22,12 @@ public static class Host
         }
     }
 
-    // A new world: no objects, an empty persistent folder, the app's data folder.
+    // A new world: no objects, an empty persistent folder (its own, so the gallery beside it is
+    // this test's), the app's data folder.
     public static string Reset()
     {
         Engine.Reset();
-        string dir = Path.Combine(Path.GetTempPath(), "apptest-" + Guid.NewGuid().ToString("N"));
+        string dir = Path.Combine(Path.GetTempPath(), "apptest-" + Guid.NewGuid().ToString("N"), "files");
         Directory.CreateDirectory(dir);
         Application.persistentDataPath = dir;
         Application.dataPath = SrcDir;

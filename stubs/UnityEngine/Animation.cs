@@ -25,7 +25,6 @@ namespace UnityEngine
     {
         // The clip, set by the host as the clip asset would set it.
         public float clipLength;
-        public bool loop;
         public List<AnimationEvent> events = new List<AnimationEvent>();
 
         float playSpeed = 1f;
@@ -67,42 +66,16 @@ namespace UnityEngine
             }
         }
 
-        // Sends, in time order, the events whose time falls in (before, after]; an event at 0 goes
-        // out on the first step. A looping clip passes its events once a cycle.
+        // Sends the events whose time falls in (before, after], as Unity sends animation events; an
+        // event at 0 goes out on the first step.
         void SendEvents(double before, double after)
         {
-            if (events == null)
+            foreach (AnimationEvent e in events.OrderBy(e => e.time).ToList())
             {
-                return;
-            }
-            List<KeyValuePair<double, string>> due = new List<KeyValuePair<double, string>>();
-            foreach (AnimationEvent e in events)
-            {
-                if (e == null)
+                if (e.time > before && e.time <= after || e.time == 0 && before == 0)
                 {
-                    continue;
+                    gameObject.SendMessage(e.functionName);
                 }
-                long cycle = loop ? Math.Max(0L, (long)Math.Floor(before - e.time)) : 0L;
-                for (; cycle + e.time <= after; cycle++)
-                {
-                    double at = cycle + e.time;
-                    if (at > before || (at == 0.0 && before == 0.0))
-                    {
-                        due.Add(new KeyValuePair<double, string>(at, e.functionName));
-                    }
-                    if (!loop)
-                    {
-                        break;
-                    }
-                }
-            }
-            foreach (KeyValuePair<double, string> d in due.OrderBy(d => d.Key))
-            {
-                if (this == null)
-                {
-                    return;
-                }
-                gameObject.SendMessage(d.Value);
             }
         }
     }

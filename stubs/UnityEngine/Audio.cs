@@ -31,35 +31,22 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public bool mute;
-        [SerializeField] float m_Volume = 1f;
 
         bool playing;
         bool paused;
         // Seconds into the clip.
         float playTime;
 
-        public float volume
-        {
-            get { return m_Volume; }
-            set { m_Volume = Mathf.Clamp01(value); }
-        }
-
         public bool isPlaying { get { return playing; } }
 
         public float time
         {
             get { return playTime; }
-            set { playTime = clip == null ? 0f : Mathf.Clamp(value, 0f, clip.length); }
         }
 
         // Resumes a paused clip, else starts it from the beginning.
         public void Play()
         {
-            if (!isActiveAndEnabled)
-            {
-                Debug.LogWarning("Can not play a disabled audio source");
-                return;
-            }
             if (clip == null)
             {
                 return;

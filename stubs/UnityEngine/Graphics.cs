@@ -26,10 +26,6 @@ namespace UnityEngine
 
         public Texture2D(int width, int height)
         {
-            if (width < 0 || height < 0)
-            {
-                throw new ArgumentException("Texture2D: invalid size " + width + "x" + height);
-            }
             texWidth = width;
             texHeight = height;
             pixels = new Color32[width * height];
@@ -42,9 +38,6 @@ namespace UnityEngine
         public override int width { get { return texWidth; } }
 
         public override int height { get { return texHeight; } }
-
-        // Stand-in only: true after Apply() until the pixels change again.
-        public bool isApplied { get; private set; }
 
         public Color[] GetPixels()
         {
@@ -87,14 +80,12 @@ namespace UnityEngine
             {
                 pixels[i] = colors[i];
             }
-            isApplied = false;
         }
 
         public void SetPixels32(Color32[] colors)
         {
             CheckLength(colors == null ? -1 : colors.Length, "SetPixels32");
             Array.Copy(colors, pixels, pixels.Length);
-            isApplied = false;
         }
 
         void CheckLength(int length, string method)
@@ -109,7 +100,6 @@ namespace UnityEngine
         // Unity uploads to the GPU here; nothing to upload in the stand-in.
         public void Apply()
         {
-            isApplied = true;
         }
 
         public byte[] EncodeToPNG()
@@ -135,10 +125,6 @@ namespace UnityEngine
         // Decodes a PNG/JPG; the texture takes the image's size. False (texture untouched) if undecodable.
         public bool LoadImage(byte[] data)
         {
-            if (data == null)
-            {
-                throw new ArgumentNullException("data");
-            }
             StbImageSharp.ImageResult image;
             try
             {
@@ -167,7 +153,6 @@ namespace UnityEngine
             texWidth = w;
             texHeight = h;
             pixels = loaded;
-            isApplied = true;
             return true;
         }
 
@@ -295,25 +280,7 @@ namespace UnityEngine
         public int[] triangles
         {
             get { return (int[])meshTriangles.Clone(); }
-            set
-            {
-                // Bad index lists are refused with an error, the mesh keeping its triangles.
-                int[] t = value == null ? new int[0] : value;
-                if (t.Length % 3 != 0)
-                {
-                    Debug.LogError("Failed setting triangles. The number of supplied triangle indices must be a multiple of 3.");
-                    return;
-                }
-                foreach (int index in t)
-                {
-                    if (index < 0 || index >= meshVertices.Length)
-                    {
-                        Debug.LogError("Failed setting triangles. Some indices are referencing out of bounds vertices.");
-                        return;
-                    }
-                }
-                meshTriangles = (int[])t.Clone();
-            }
+            set { meshTriangles = value == null ? new int[0] : (int[])value.Clone(); }
         }
 
         public Vector2[] uv
