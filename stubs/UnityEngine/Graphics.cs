@@ -227,40 +227,24 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        Shader materialShader;
-        Texture materialTexture;
-        Color materialColor = Color.white;
-
         public Material(Shader shader)
         {
-            materialShader = shader;
+            this.shader = shader;
         }
 
         public Material(Material source)
         {
-            materialShader = source.materialShader;
-            materialTexture = source.materialTexture;
-            materialColor = source.materialColor;
+            shader = source.shader;
+            mainTexture = source.mainTexture;
+            color = source.color;
             name = source.name;
         }
 
-        public Shader shader
-        {
-            get { return materialShader; }
-            set { materialShader = value; }
-        }
+        public Shader shader { get; set; }
 
-        public Texture mainTexture
-        {
-            get { return materialTexture; }
-            set { materialTexture = value; }
-        }
+        public Texture mainTexture { get; set; }
 
-        public Color color
-        {
-            get { return materialColor; }
-            set { materialColor = value; }
-        }
+        public Color color { get; set; } = Color.white;
     }
 
     // The arrays are copied in and out, as Unity's properties do.
