@@ -71,13 +71,13 @@ public class CPKPicture : MonoBehaviour {
 
 		// Then the same with the DrawTexture Layer.
 		Texture2D drawTex = (brell.GetComponent<Renderer>().material.mainTexture as Texture2D);
-		// The returned texture starts from the brell layer's pixels, not from textureF, so
-		// textureF only supplies the size here; both sources must have texWidth*texHeight pixels
-		// or the indexing below goes out of range.
-		List<Color32> colors32 = AddLines (AddDraw(new List<Color32>(drawTex.GetPixels32())), false);
+		// The returned texture starts from textureF's pixels, so the fill stays in it; textureF is
+		// then destroyed.
+		List<Color32> colors32 = AddLines (AddDraw(new List<Color32>(textureF.GetPixels32())), false);
 		Texture2D texture = new Texture2D (textureF.width, textureF.height);
 		texture.SetPixels32 (colors32.ToArray());
 		texture.Apply ();
+		DestroyImmediate (textureF);
 
 		return texture; // And we return the texture.
 
@@ -403,6 +403,11 @@ public class CPKPicture : MonoBehaviour {
 		//
 		// BACK LAYER
 		//
+
+		// Destroy the old texture.
+		if (bb1.GetComponent<Renderer> ().sharedMaterial.mainTexture != null) {
+			DestroyImmediate (bb1.GetComponent<Renderer> ().sharedMaterial.mainTexture);
+		}
 
 		// Create the texture.
 		(bb1.GetComponent<Renderer> ().sharedMaterial.mainTexture) = new Texture2D(picture.width,picture.height);
@@ -778,11 +783,10 @@ public class CPKPicture : MonoBehaviour {
 		int xbrush = 0;
 		int ybrush = 0;
 
-		// Brushes under 3 pixels skip the round mask and paint a small square from (x,y) upward;
-		// the inner loop uses <= so it covers brushSize+1 rows.
+		// Brushes under 3 pixels skip the round mask and paint a small square from (x,y) upward.
 		if (brushSize < 3) {
 			for (int i = x; i < x + brushSize; i++) {
-				for (int j = y; j <= y + brushSize; j++) {
+				for (int j = y; j < y + brushSize; j++) {
 					if (i >= 0 && i < texWidth && j >= 0 && j < texHeight) {
 						colors32Draw [j * texWidth + i] = brushColor;
 					}

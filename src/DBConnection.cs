@@ -44,8 +44,7 @@ public class DBConnection : MonoBehaviour {
     }
 
 	/// <summary>
-	/// The connection is only closed when a command exists, so closing right after OpenDB without
-	/// any query leaves it open.
+	/// Closes the last reader and command, then the connection.
 	/// </summary>
 	public void CloseDB() {
 		if(reader != null) {
@@ -55,6 +54,8 @@ public class DBConnection : MonoBehaviour {
 		if(dbcmd != null) {
             dbcmd.Dispose();
             dbcmd = null;
+        }
+        if(dbconn != null) {
             dbconn.Close();
             dbconn = null;
         }

@@ -11,6 +11,8 @@ public class FacebookController : MonoBehaviour
     // Metodo para asignar la imagen al share de facebook
     public void SetImageShare(Image img)
     {
+        if (textureShare != null)
+            Destroy(textureShare);
         textureShare = ConvertImagetoText2D(img);
 		StartCoroutine(PostFBImage());
     }
@@ -29,7 +31,7 @@ public class FacebookController : MonoBehaviour
 	{
 		// Copies only the sprite's rectangle out of its texture, which may be an atlas. The source
 		// texture has to be readable for GetPixels to work.
-		Texture2D spriteTexture = new Texture2D((int)img.sprite.rect.width, (int)img.sprite.rect.height);
+		Texture2D spriteTexture = new Texture2D((int)img.sprite.textureRect.width, (int)img.sprite.textureRect.height);
 		Color[] edits = img.sprite.texture.GetPixels((int)img.sprite.textureRect.x, 
 			(int)img.sprite.textureRect.y, 
 			(int)img.sprite.textureRect.width, 

@@ -28,6 +28,7 @@ public class PaginaCuento : MonoBehaviour {
     public AudioSource[] sounds;
     int curSound = 0;
     bool muteSound = false;
+    Coroutine audioRoutine;
 
     void Awake() {
         if (animator == null) {
@@ -82,23 +83,24 @@ public class PaginaCuento : MonoBehaviour {
     public void CallPlayAudio()
     {
         pause = false;
-        StartCoroutine(PlayAudio());
+        audioRoutine = StartCoroutine(PlayAudio());
     }
 
     public void CallResumeAudio() {
         pause = false;
-        StartCoroutine(ResumeAudio());
+        audioRoutine = StartCoroutine(ResumeAudio());
     }
 
     public void CallPauseAudio()
     {
-        // The pause flag is what stops the playing coroutine at its next clip; a clip already
-        // waiting still finishes its wait first.
+        // Stops the playing coroutine, so a resume does not run beside it; the pause flag also
+        // stops it at its next clip.
         pause = true;
 
         sounds[curSound].Pause();
 
-         StopCoroutine(PlayAudio());
+        if (audioRoutine != null)
+            StopCoroutine(audioRoutine);
     }
 
     public IEnumerator PlayAudio()

@@ -122,7 +122,7 @@ public class PaginaMultimedia : MonoBehaviour
             yield return StartCoroutine(elemAux.DeleteImageCapture());
 
             elems.Remove(elemAux);
-            Destroy(elemAux.gameObject);
+            DestroyImmediate(elemAux.gameObject);
 
             UpdateNumElems();
 

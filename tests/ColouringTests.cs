@@ -124,6 +124,9 @@ public class ColouringTests
         CApplication app = Open(Outline(64, 64));
         ColouringScene.Click(At(-4f, -5.1f));
         ColouringScene.Drag(Px(12, 20), Px(20, 20), 2);
+        ColouringScene.Click(At(6.3f, -3.8f));
+        ColouringScene.Click(Px(40, 30));
+        Host.Frames(10);
         Transform cube = GameObject.Find("Cube").transform;
         Quaternion before = cube.rotation;
         ColouringScene.Click(At(6.3f, 4.6f));
@@ -131,7 +134,8 @@ public class ColouringTests
         Color32[] p = t.GetPixels32();
         Assert.Equal(Red, p[20 * 64 + 15]);
         Assert.Equal(Black, p[30 * 64 + 32]);
-        Assert.Equal(White, p[40 * 64 + 40]);
+        Assert.Equal(Red, p[40 * 64 + 40]);
+        Assert.Equal(White, p[50 * 64 + 20]);
         Assert.NotEqual(before, cube.rotation);
         Assert.Empty(Engine.Exceptions);
     }
@@ -179,7 +183,7 @@ public class ColouringTests
         {
             for (int y = 38; y <= 44; y++)
             {
-                bool inside = x >= 40 && x <= 41 && y >= 40 && y <= 42;
+                bool inside = x >= 40 && x <= 41 && y >= 40 && y <= 41;
                 Assert.Equal(inside ? 255 : 0, Pixel(app, "Draw Layer", x, y).a);
             }
         }

@@ -109,6 +109,15 @@ public class DeviceTests
         Assert.True(page.sounds[0].isPlaying && !page.sounds[1].isPlaying);
         Host.Frames(1, 0.25f);
         Assert.True(!page.sounds[0].isPlaying && page.sounds[1].isPlaying);
+
+        page = Page();
+        page.CallPlayAudio();
+        Host.Frames(2, 0.25f);
+        page.CallPauseAudio();
+        Host.Frames(1, 0.25f);
+        page.CallResumeAudio();
+        Host.Frames(1, 0.25f);
+        Assert.True(page.sounds[0].isPlaying && !page.sounds[1].isPlaying);
     }
 
     [Fact]

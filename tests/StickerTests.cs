@@ -103,7 +103,7 @@ public class StickerTests
         Texture2D shown = Find<Image>("Auxiliar").material.mainTexture as Texture2D;
         Color32[] px = shown.GetPixels32();
         Assert.Equal(new Color32(0, 0, 0, 255), px[3 * 8 + 2]);
-        Assert.Equal(new Color32(255, 0, 0, 255), px[0]);
+        Assert.Equal(new Color32(255, 255, 255, 255), px[0]);
         Assert.Equal("0,False,False,False,False,False," + painting, Mode());
         Transform first = root.GetChild(0);
         Assert.Equal("Sticker", first.name);
