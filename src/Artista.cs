@@ -70,14 +70,6 @@ public class Artista : MonoBehaviour
 	// establece la sesion del Artista por defecto una vez guardado en la db
 	public void SetSessionDefault(int id, string nameImage, string path)
 	{
-		idSession = id;
-		nameSession = nameDefault;
-		musicSession = musicDefault;
-		navSession = navDefault;
-		nameImageSession = nameImage;
-		imageSession = imageDefault;
-		pathImageSession = path;
-
-		PlayerPrefs.SetInt("IDSession", id);
+		SetSession(id, nameDefault, musicDefault, navDefault, nameImage, imageDefault, path);
 	}
 }
