@@ -58,7 +58,7 @@ public class CApplication : MonoBehaviour
 		// Rotating 180 degrees about z turns the texture to face the right way on the cube front.
 		pic.transform.localRotation= Quaternion.Euler(0,0,180);
 		pic.GetComponent<Renderer>().material = solidMaterial;
-		pic.GetComponent<Renderer>().material.mainTexture = texture as Texture2D;
+		pic.GetComponent<Renderer>().material.mainTexture = texture;
 		pic.name = "Picture";
 
 		back.transform.localPosition = new Vector3 (0, 0, 0);
@@ -213,7 +213,7 @@ public class CApplication : MonoBehaviour
 			{
 				// The layers stay hidden until Update sees picture.loaded, so the old drawing is
 				// not shown while the new outline loads.
-				GameObject frame = gameObject.transform.FindChild("Picture").gameObject as GameObject;
+				GameObject frame = gameObject.transform.FindChild("Picture").gameObject;
 				nextPicture = frame.GetComponent<Renderer>().material.mainTexture as Texture2D;
 				picture.transform.Find("Fill Layer 1").gameObject.SetActive (false);
 				picture.transform.Find("Fill Layer 2").gameObject.SetActive(false);

@@ -67,7 +67,7 @@ public class CanvasManager : MonoBehaviour {
 			// Defers Seteo to the next Update so the picture is set after the scene has finished
 			// loading.
 			_canSearch = true;
-			instanceObjectList = FindObjectsOfType<InstanceStatic>() as InstanceStatic[];
+			instanceObjectList = FindObjectsOfType<InstanceStatic>();
 		}
 	}
 

@@ -32,7 +32,7 @@ public class DBConnection : MonoBehaviour {
             }
 
             conn = "URI=file:" + filepath;
-            dbconn = (IDbConnection)new SqliteConnection(conn);
+            dbconn = new SqliteConnection(conn);
             try {
                 dbconn.Open();
             } catch (Exception e) {

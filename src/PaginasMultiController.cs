@@ -123,7 +123,7 @@ public class PaginasMultiController : MonoBehaviour
 
     private void AddPageMulti()
     {
-        GameObject newPage = Instantiate(prefabPageMulti, pagePosition, Quaternion.identity) as GameObject;
+        GameObject newPage = Instantiate(prefabPageMulti, pagePosition, Quaternion.identity);
         newPage.name = "Pagina " + pagesMulti.Count.ToString();
         newPage.transform.SetParent(rootPagesMulti.transform, false);
         pagesMulti.Add(newPage.GetComponent<PaginaMultimedia>());
@@ -314,7 +314,7 @@ public class PaginasMultiController : MonoBehaviour
 
     private IEnumerator InstanciarElemento(int idCap, string scene, string type, string pathCap, string pathCapMini)
     {
-        GameObject newElem = Instantiate(prefabElemMulti, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+        GameObject newElem = Instantiate(prefabElemMulti, new Vector3(0, 0, 0), Quaternion.identity);
         ElementoMultimedia newElemScript = newElem.GetComponent<ElementoMultimedia>();
         newElemScript.idElement = idCap;
         newElemScript.SetIconScene(ParseScene(scene));
@@ -327,7 +327,7 @@ public class PaginasMultiController : MonoBehaviour
         }
         else
         {
-            GameObject newPage = Instantiate(prefabPageMulti, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+            GameObject newPage = Instantiate(prefabPageMulti, new Vector3(0, 0, 0), Quaternion.identity);
             newPage.name = "Pagina Multimedia " + (numPage + 1);
             newPage.transform.SetParent(rootPagesMulti.transform, false);
             PaginaMultimedia newPageScript = newPage.GetComponent<PaginaMultimedia>();

@@ -75,7 +75,7 @@ public class TodosArtistas : MonoBehaviour
 			for (int i = 0; i < numArtists; i++)
 			{
 				// instanciamos los paneles con los datos segun el numero de artista segun la db 
-				GameObject currentRow = (GameObject) Instantiate(prefabArtist, new Vector3(0,0,0), Quaternion.identity);
+				GameObject currentRow = Instantiate(prefabArtist, new Vector3(0,0,0), Quaternion.identity);
 				currentRow.name = "Fila Artista " + (i+1);
 				// le damos un padre esto es importante en instantiate si queremos la posicion en world(si no todo en 0,0,0)
 				currentRow.transform.SetParent(panelContainer.transform, false ); 
