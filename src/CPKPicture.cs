@@ -69,8 +69,6 @@ public class CPKPicture : MonoBehaviour {
 		textureF.Apply ();
 
 
-		// Then the same with the DrawTexture Layer.
-		Texture2D drawTex = (brell.GetComponent<Renderer>().material.mainTexture as Texture2D);
 		// The returned texture starts from textureF's pixels, so the fill stays in it; textureF is
 		// then destroyed.
 		List<Color32> colors32 = AddLines (AddDraw(new List<Color32>(textureF.GetPixels32())), false);
@@ -84,8 +82,7 @@ public class CPKPicture : MonoBehaviour {
 	}
 
 	Texture2D GetBackgroundTexture(){
-		Texture2D drawTex = texture;
-		return drawTex;
+		return texture;
 	}
 
 	// Variables accessibles from the Editor:

@@ -144,7 +144,7 @@ public class CameraImagePicker : MonoBehaviour {
         try {
             // CreateDirectory does nothing if the folder already exists, so repeated saves into
             // the same folder succeed.
-            DirectoryInfo directory= Directory.CreateDirectory(internalStoragePath + "/" + newDirectory);
+            Directory.CreateDirectory(internalStoragePath + "/" + newDirectory);
             var folder = Path.Combine(this.internalStoragePath, newDirectory);
             imageStoragePath = folder + "/" + fileName + ".jpg";
             File.WriteAllBytes(imageStoragePath, bytes);
@@ -170,7 +170,7 @@ public class CameraImagePicker : MonoBehaviour {
         byte[] bytes = texture.EncodeToPNG();
 
         try {
-            DirectoryInfo directory = Directory.CreateDirectory(internalStoragePath + "/" + newDirectory);
+            Directory.CreateDirectory(internalStoragePath + "/" + newDirectory);
             var folder = Path.Combine(this.internalStoragePath, newDirectory);
             imageStoragePath = folder + "/" + fileName + ".png";
             File.WriteAllBytes(imageStoragePath, bytes);
@@ -185,8 +185,7 @@ public class CameraImagePicker : MonoBehaviour {
     public IEnumerator LoadImage(string imagePath) {
         try {
             byte[] binaryImageData = File.ReadAllBytes(imagePath);
-            Texture2D tex;
-            tex = new Texture2D(2, 2);
+            Texture2D tex = new Texture2D(2, 2);
             tex.LoadImage(binaryImageData);
             textureStorage = tex;
         } catch (System.Exception ex) {
@@ -201,8 +200,7 @@ public class CameraImagePicker : MonoBehaviour {
     public IEnumerator LoadImageArtist(string imagePath) {
 
         byte[] binaryImageData = File.ReadAllBytes(imagePath);
-        Texture2D tex;
-        tex = new Texture2D(2, 2);
+        Texture2D tex = new Texture2D(2, 2);
         tex.LoadImage(binaryImageData);
         yield return new WaitForEndOfFrame();
         textureStorage = tex;
@@ -216,8 +214,7 @@ public class CameraImagePicker : MonoBehaviour {
             byte[] binaryImageData = File.ReadAllBytes(imagePath);
             Texture2D tex = new Texture2D(2, 2);
             tex.LoadImage(binaryImageData);
-            Sprite s = Sprite.Create(tex, new Rect(0f, 0f, tex.width, tex.height), new Vector2(0.5f, 0.5f));
-            return s;           
+            return Sprite.Create(tex, new Rect(0f, 0f, tex.width, tex.height), new Vector2(0.5f, 0.5f));
 
         } catch (System.Exception e) {
             Debug.LogError(e);

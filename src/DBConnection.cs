@@ -174,9 +174,7 @@ public class DBConnection : MonoBehaviour {
     public int SelectLastID(string tableName) {
         int id = 0;
         string selectAtt = "MAX(ID)";
-        ArrayList temp = new ArrayList();
-
-        temp = SingleSelect(tableName, selectAtt);
+        ArrayList temp = SingleSelect(tableName, selectAtt);
         if (temp.Count > 0) {
             foreach (ArrayList element in temp) {
                 foreach (object represent in element) {
@@ -199,9 +197,7 @@ public class DBConnection : MonoBehaviour {
     public int SelectFirstID(string tableName) {
         int id = 0;
         string selectAtt = "MIN(ID)";
-        ArrayList temp = new ArrayList();
-
-        temp = SingleSelect(tableName, selectAtt);
+        ArrayList temp = SingleSelect(tableName, selectAtt);
         if (temp.Count > 0) {
             foreach (ArrayList element in temp) {
                 foreach (object represent in element) {

@@ -60,8 +60,6 @@ public class InstanceStatic : MonoBehaviour {
 		// Each copy is shifted right and down by _spacing per existing copy. With _count 2 and
 		// spacing 10, the offset is +20, -20 from the hook.
 		Vector3 position = new Vector3 (this._hook.transform.localPosition.x + (this._count * _spacing), this._hook.transform.localPosition.y - (this._count * _spacing), 0);
-		GameObject foundObject = this._root;
-		
 		//el parent que hemos elegido en la asignacion debe tener el mismo valor que los hijos que instanciamos
 		GameObject temp = Instantiate(_objeto, position, Quaternion.identity) as GameObject;
 		temp.name = _objeto.name;
