@@ -116,7 +116,7 @@ public class ElementoMultimedia : MonoBehaviour
 
         // Video captures of Cuento, Cancion, Versionar1, Versionar2 and Versionar4 go to their own
         // video scenes. Versionar3 and all photos use sceneName.
-        if (AppManager.Manager.loadFromVideo && iconScene == 0)
+        if (AppManager.Manager.loadFromVideo && iconScene == IconoEscena.Cuento)
             AppManager.Manager.ChangeScene(sceneNameVideoCuento);
         else if (AppManager.Manager.loadFromVideo && iconScene == IconoEscena.Cancion)
             AppManager.Manager.ChangeScene(sceneNameVideoCancion);
