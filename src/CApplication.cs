@@ -38,8 +38,8 @@ public class CApplication : MonoBehaviour
 	//draw pictures
 	float CreatePicture(float py, Texture2D texture)
 	{
-		GameObject gameObject = new GameObject();
-		gameObject.transform.parent = pictureContainer.transform;
+		GameObject thumbnail = new GameObject();
+		thumbnail.transform.parent = pictureContainer.transform;
 		GameObject pic = GameObject.CreatePrimitive (PrimitiveType.Cube);
 		GameObject back = GameObject.CreatePrimitive (PrimitiveType.Cube);
 		GameObject bar = GameObject.CreatePrimitive (PrimitiveType.Cube);
@@ -49,9 +49,9 @@ public class CApplication : MonoBehaviour
 		float ratio = (float)texture.height / (float)texture.width;
 		float height = width * ratio;
 
-		pic.transform.parent = gameObject.transform;
-		bar.transform.parent = gameObject.transform;
-		back.transform.parent = gameObject.transform;
+		pic.transform.parent = thumbnail.transform;
+		bar.transform.parent = thumbnail.transform;
+		back.transform.parent = thumbnail.transform;
 
 		pic.transform.localPosition = new Vector3 (0, 0, 0);
 		pic.transform.localScale = new Vector3 (1, 1, 0.01f);
@@ -75,14 +75,14 @@ public class CApplication : MonoBehaviour
 		bar.GetComponent<Renderer>().material.color = picture.borderColor;
 		bar.name = "Border";
 
-		gameObject.transform.position = new Vector3(-6.2f, 2.3f - py, -0.1f);
-		gameObject.transform.localScale = new Vector3(width, height, 0.1f);
+		thumbnail.transform.position = new Vector3(-6.2f, 2.3f - py, -0.1f);
+		thumbnail.transform.localScale = new Vector3(width, height, 0.1f);
 		pictureRatio.Add (ratio);
 		// The name counts from 1 and is found again by CheckPictures, so it must stay "Picture-"
 		// plus the list count.
-		gameObject.name = "Picture-" + pictureRatio.Count;
+		thumbnail.name = "Picture-" + pictureRatio.Count;
 
-		gameObject.AddComponent<BoxCollider> ();
+		thumbnail.AddComponent<BoxCollider> ();
 
 		// The returned step is the thumbnail height plus a 0.3 gap, so SetPictures stacks them
 		// downwards; a 1000x500 texture gives 1.85*0.5+0.3 = 1.225.
@@ -106,11 +106,11 @@ public class CApplication : MonoBehaviour
 	{
 		for (int i=1; i<=8; i++)
 		{
-			GameObject gameObject = GameObject.Find("Color-" + i);
+			GameObject button = GameObject.Find("Color-" + i);
 			// Buttons beyond the colors array keep their own material colour.
-			if (gameObject != null && colors.Length >= i)
+			if (button != null && colors.Length >= i)
 			{
-				gameObject.GetComponent<Renderer>().material.color = colors[i-1];
+				button.GetComponent<Renderer>().material.color = colors[i-1];
 			}
 		}
 	}
@@ -119,18 +119,18 @@ public class CApplication : MonoBehaviour
 	{
 		for (int i=1; i<=4; i++)
 		{
-			GameObject gameObject = GameObject.Find("Brush-" + i);
-			if (gameObject != null)
+			GameObject brush = GameObject.Find("Brush-" + i);
+			if (brush != null)
 			{
 				// currentColor counts from 1; grey is used when no colour exists for the chosen
 				// button.
 				if (colors.Length >= currentColor)
 				{
-					gameObject.GetComponent<Renderer>().material.color = colors[currentColor-1];
+					brush.GetComponent<Renderer>().material.color = colors[currentColor-1];
 				}
 				else
 				{
-					gameObject.GetComponent<Renderer>().material.color = Color.gray;
+					brush.GetComponent<Renderer>().material.color = Color.gray;
 				}
 			}
 		}
@@ -193,9 +193,9 @@ public class CApplication : MonoBehaviour
 	{
 		for (int i=1; i<=8; i++)
 		{
-			GameObject gameObject = GameObject.Find("Color-" + i);
+			GameObject button = GameObject.Find("Color-" + i);
 			RaycastHit hit;
-			if (gameObject != null && gameObject.GetComponent<Collider>().Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit, Mathf.Infinity))
+			if (button != null && button.GetComponent<Collider>().Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit, Mathf.Infinity))
 			{
 				currentColor = i;
 				SetBrushColors();
@@ -207,13 +207,13 @@ public class CApplication : MonoBehaviour
 	{
 		for (int i=1; i<=4; i++)
 		{
-			GameObject gameObject = GameObject.Find("Picture-" + i);
+			GameObject thumbnail = GameObject.Find("Picture-" + i);
 			RaycastHit hit;
-			if (gameObject != null && gameObject.GetComponent<Collider>().Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit, Mathf.Infinity))
+			if (thumbnail != null && thumbnail.GetComponent<Collider>().Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit, Mathf.Infinity))
 			{
 				// The layers stay hidden until Update sees picture.loaded, so the old drawing is
 				// not shown while the new outline loads.
-				GameObject frame = gameObject.transform.FindChild("Picture").gameObject;
+				GameObject frame = thumbnail.transform.FindChild("Picture").gameObject;
 				nextPicture = frame.GetComponent<Renderer>().material.mainTexture as Texture2D;
 				picture.transform.Find("Fill Layer 1").gameObject.SetActive (false);
 				picture.transform.Find("Fill Layer 2").gameObject.SetActive(false);
@@ -229,9 +229,9 @@ public class CApplication : MonoBehaviour
 	{
 		for (int i=1; i<=4; i++)
 		{
-			GameObject gameObject = GameObject.Find("Brush-" + i);
+			GameObject brush = GameObject.Find("Brush-" + i);
 			RaycastHit hit;
-			if (gameObject != null && gameObject.GetComponent<Collider>().Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit, Mathf.Infinity))
+			if (brush != null && brush.GetComponent<Collider>().Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit, Mathf.Infinity))
 			{
 				switch (i)
 				{
@@ -244,14 +244,14 @@ public class CApplication : MonoBehaviour
 				for (int j=1; j<=4; j++)
 				{
 					// Assumes all four Brush objects exist; a missing one would throw here.
-					gameObject = GameObject.Find("Brush-" + j);
+					brush = GameObject.Find("Brush-" + j);
 					if (j==i)
 					{
-						gameObject.GetComponent<Renderer>().material.mainTexture = brush_selected;
+						brush.GetComponent<Renderer>().material.mainTexture = brush_selected;
 					}
 					else
 					{
-						gameObject.GetComponent<Renderer>().material.mainTexture = brush_normal;
+						brush.GetComponent<Renderer>().material.mainTexture = brush_normal;
 					}
 				}
 
