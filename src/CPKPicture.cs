@@ -731,24 +731,24 @@ public class CPKPicture : MonoBehaviour {
 
 
 			// We save the information of the 4 points or this point.
-			Vector2 prev = current + new Vector2 (1, 0);
-			if (GetColor (prev).Equals (org)) {
-				stack.Add (prev);
+			Vector2 neighbour = current + new Vector2 (1, 0);
+			if (GetColor (neighbour).Equals (org)) {
+				stack.Add (neighbour);
 			}
 
-			prev = current + new Vector2 (-1, 0);
-			if (GetColor (prev).Equals (org)) {
-				stack.Add (prev);
+			neighbour = current + new Vector2 (-1, 0);
+			if (GetColor (neighbour).Equals (org)) {
+				stack.Add (neighbour);
 			}
 
-			prev = current + new Vector2 (0, 1);
-			if (GetColor (prev).Equals (org)) {
-				stack.Add (prev);
+			neighbour = current + new Vector2 (0, 1);
+			if (GetColor (neighbour).Equals (org)) {
+				stack.Add (neighbour);
 			}
 
-			prev = current + new Vector2 (0, -1);
-			if (GetColor (prev).Equals (org)) {
-				stack.Add (prev);
+			neighbour = current + new Vector2 (0, -1);
+			if (GetColor (neighbour).Equals (org)) {
+				stack.Add (neighbour);
 			}
 
 
@@ -951,12 +951,12 @@ public class CPKPicture : MonoBehaviour {
 
 			// The top fill layer fades from alpha 1 to 0 over fillSpeed seconds, revealing the
 			// freshly filled buffer below.
-			Color blackA = new Color (1f, 1f, 1f, 1f - (fillTime / fillSpeed));
+			Color fadeColor = new Color (1f, 1f, 1f, 1f - (fillTime / fillSpeed));
 
 			if (backBuffer == 1) {
-				bb2.GetComponent<Renderer> ().material.color = blackA;
+				bb2.GetComponent<Renderer> ().material.color = fadeColor;
 			} else {
-				bb1.GetComponent<Renderer> ().material.color = blackA;
+				bb1.GetComponent<Renderer> ().material.color = fadeColor;
 			}
 
 
