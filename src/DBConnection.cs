@@ -174,11 +174,11 @@ public class DBConnection : MonoBehaviour {
     public int SelectLastID(string tableName) {
         int id = 0;
         string selectAtt = "MAX(ID)";
-        ArrayList temp = SingleSelect(tableName, selectAtt);
-        if (temp.Count > 0) {
-            foreach (ArrayList element in temp) {
-                foreach (object represent in element) {
-                    string textToInt = represent.ToString();
+        ArrayList rows = SingleSelect(tableName, selectAtt);
+        if (rows.Count > 0) {
+            foreach (ArrayList row in rows) {
+                foreach (object item in row) {
+                    string textToInt = item.ToString();
                     try {
                         id = int.Parse(textToInt);
                     } catch (FormatException e) {
@@ -197,11 +197,11 @@ public class DBConnection : MonoBehaviour {
     public int SelectFirstID(string tableName) {
         int id = 0;
         string selectAtt = "MIN(ID)";
-        ArrayList temp = SingleSelect(tableName, selectAtt);
-        if (temp.Count > 0) {
-            foreach (ArrayList element in temp) {
-                foreach (object represent in element) {
-                    string textToInt = represent.ToString();
+        ArrayList rows = SingleSelect(tableName, selectAtt);
+        if (rows.Count > 0) {
+            foreach (ArrayList row in rows) {
+                foreach (object item in row) {
+                    string textToInt = item.ToString();
                     try {
                         id = int.Parse(textToInt);
                     } catch (FormatException e) {
@@ -237,9 +237,9 @@ public class DBConnection : MonoBehaviour {
         }
 
         if (rows.Count > 0) {
-            foreach (ArrayList element in rows) {
-                foreach (object represent in element) {
-                    if (int.Parse(represent.ToString()) > 0) {
+            foreach (ArrayList row in rows) {
+                foreach (object item in row) {
+                    if (int.Parse(item.ToString()) > 0) {
                         return false;
                     } else {
                         return true;
@@ -272,9 +272,9 @@ public class DBConnection : MonoBehaviour {
         }
 
         if (rows.Count > 0) {
-            foreach (ArrayList element in rows) {
-                foreach (object represent in element) {
-                    return int.Parse(represent.ToString());
+            foreach (ArrayList row in rows) {
+                foreach (object item in row) {
+                    return int.Parse(item.ToString());
                 }
             }
             return 0;
