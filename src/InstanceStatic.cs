@@ -61,11 +61,11 @@ public class InstanceStatic : MonoBehaviour {
 		// spacing 10, the offset is +20, -20 from the hook.
 		Vector3 position = new Vector3 (this._hook.transform.localPosition.x + (this._count * _spacing), this._hook.transform.localPosition.y - (this._count * _spacing), 0);
 		//el parent que hemos elegido en la asignacion debe tener el mismo valor que los hijos que instanciamos
-		GameObject temp = Instantiate(_objeto, position, Quaternion.identity) as GameObject;
-		temp.name = _objeto.name;
+		GameObject copy = Instantiate(_objeto, position, Quaternion.identity) as GameObject;
+		copy.name = _objeto.name;
 		// false treats the position as local to _instanceRoot.
-		temp.transform.SetParent(_instanceRoot.transform, false);
-		temp.GetComponent<ObjectController>()._idInstance = _id;
+		copy.transform.SetParent(_instanceRoot.transform, false);
+		copy.GetComponent<ObjectController>()._idInstance = _id;
 
 		this._count ++;
 	}	

@@ -20,9 +20,9 @@ public class Instancer : MonoBehaviour {
 			Vector3 position = new Vector3 (this._hook.transform.position.x + (this._count * _spacing), this._hook.transform.position.y - (this._count * _spacing), 0);
 			GameObject foundObject = FindObjectOfType<Canvas>().gameObject;
 			
-			GameObject temp = Instantiate(_objeto, position, Quaternion.identity) as GameObject;
-			temp.transform.SetParent(foundObject.transform, true);
-			temp.GetComponent<ObjectController>()._idInstance = _id;
+			GameObject copy = Instantiate(_objeto, position, Quaternion.identity) as GameObject;
+			copy.transform.SetParent(foundObject.transform, true);
+			copy.GetComponent<ObjectController>()._idInstance = _id;
 			this._count ++;
 		}
 	}

@@ -49,9 +49,9 @@ public class ObjectController : MonoBehaviour {
 	//Destruye el objeto y baja en uno el contador
 	public void DeleteCheck()
 	{
-		BoxCollider2D test = this.gameObject.GetComponent<BoxCollider2D> ();
+		BoxCollider2D boxCollider = this.gameObject.GetComponent<BoxCollider2D> ();
 		
-		Collider2D[] col = Physics2D.OverlapAreaAll(test.bounds.min, test.bounds.max);
+		Collider2D[] col = Physics2D.OverlapAreaAll(boxCollider.bounds.min, boxCollider.bounds.max);
 
 		// The overlap always includes this object's own collider, hence more than one.
 		if (col.Length > 1) {

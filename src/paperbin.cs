@@ -16,9 +16,9 @@ public class paperbin : MonoBehaviour
 	// cambia el estado del sprite de la papelera
 	public void DeteckOverlap()
 	{
-		BoxCollider2D test = this.gameObject.GetComponent<BoxCollider2D> ();
+		BoxCollider2D boxCollider = this.gameObject.GetComponent<BoxCollider2D> ();
 		
-		Collider2D[] col = Physics2D.OverlapAreaAll(test.bounds.min, test.bounds.max);
+		Collider2D[] col = Physics2D.OverlapAreaAll(boxCollider.bounds.min, boxCollider.bounds.max);
 
 		// Its own collider is always in the result. _sprites needs two entries: [1] while
 		// something overlaps, [0] otherwise.
