@@ -13,7 +13,7 @@ public class FacebookController : MonoBehaviour
     {
         if (textureShare != null)
             Destroy(textureShare);
-        textureShare = ConvertImagetoText2D(img);
+        textureShare = ConvertImageToTexture2D(img);
 		StartCoroutine(PostFBImage());
     }
 
@@ -27,7 +27,7 @@ public class FacebookController : MonoBehaviour
     }
 
 	// Metodos para Share Facebook
-	private Texture2D ConvertImagetoText2D(Image img)
+	private Texture2D ConvertImageToTexture2D(Image img)
 	{
 		// Copies only the sprite's rectangle out of its texture, which may be an atlas. The source
 		// texture has to be readable for GetPixels to work.
