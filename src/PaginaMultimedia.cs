@@ -102,7 +102,7 @@ public class PaginaMultimedia : MonoBehaviour
 
     public IEnumerator DeleteElement(int id)
     {
-        ElementoMultimedia elemAux = new ElementoMultimedia();
+        ElementoMultimedia elemAux = null;
         bool delete = false;
 
         // If several elements share the id, the last match is the one deleted.
