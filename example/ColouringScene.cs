@@ -71,6 +71,8 @@ public static class ColouringScene
         Camera cam = new GameObject("Main Camera").AddComponent<Camera>();
         cam.tag = "MainCamera";
         cam.orthographicSize = CameraSize;
+        // The colouring screen shows the fill, not the relleno layer.
+        cam.cullingMask = ~(1 << LayerMask.NameToLayer("UI2"));
         cam.transform.position = new Vector3(0, 0, -10);
         new GameObject("AppManager").AddComponent<AppManager>();
         GameObject canvas = new GameObject("Canvas", typeof(RectTransform), typeof(Canvas));

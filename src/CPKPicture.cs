@@ -69,9 +69,14 @@ public class CPKPicture : MonoBehaviour {
 		textureF.Apply ();
 
 
-		// The returned texture starts from textureF's pixels, so the fill stays in it; textureF is
-		// then destroyed.
-		List<Color32> colors32 = AddLines (AddDraw(new List<Color32>(textureF.GetPixels32())), false);
+		// Then the same with what the screen shows under the draw layer: the relleno layer while
+		// the main camera shows its layer (UI2, as ChangueMode toggles it), else textureF, so the
+		// fill stays in it; textureF is then destroyed. Both must have texWidth*texHeight pixels.
+		Texture2D drawTex = textureF;
+		if ((Camera.main.cullingMask & 1 << brell.layer) != 0) {
+			drawTex = (brell.GetComponent<Renderer>().material.mainTexture as Texture2D);
+		}
+		List<Color32> colors32 = AddLines (AddDraw(new List<Color32>(drawTex.GetPixels32())), false);
 		Texture2D texture = new Texture2D (textureF.width, textureF.height);
 		texture.SetPixels32 (colors32.ToArray());
 		texture.Apply ();

@@ -92,27 +92,29 @@ public class StickerTests
     [Fact]
     public void Job05_SavedPaintingIsShownAndPlacedAsSticker()
     {
-        Load();
+        CanvasManager cm = Load();
         string sticker = Mode();
         int painting = Camera.main.cullingMask | 1 << LayerMask.NameToLayer("UI2");
         Transform root = GameObject.Find("RootObjs").transform;
         CPKPicture cpk = Find<CPKPicture>("ColouringPicture");
+        cm.ChangueMode();
+        Assert.Equal("0,False,False,False,False,False," + painting, Mode());
         cpk.CallSaveTexture();
         Host.Frames(3);
         Assert.True(File.Exists(Application.persistentDataPath + "/Auxiliar.png"));
         Texture2D shown = Find<Image>("Auxiliar").material.mainTexture as Texture2D;
         Color32[] px = shown.GetPixels32();
         Assert.Equal(new Color32(0, 0, 0, 255), px[3 * 8 + 2]);
-        Assert.Equal(new Color32(255, 255, 255, 255), px[0]);
-        Assert.Equal("0,False,False,False,False,False," + painting, Mode());
+        Assert.Equal(new Color32(255, 0, 0, 255), px[0]);
+        Assert.Equal(sticker, Mode());
         Transform first = root.GetChild(0);
         Assert.Equal("Sticker", first.name);
         Assert.Same(shown, first.GetComponent<Image>().sprite.texture);
         Assert.Equal(new Vector3(100, 0, 0), first.localPosition);
 
+        cm.ChangueMode();
         cpk.CallSaveTexture();
         Host.Frames(3);
-        Assert.Equal(sticker, Mode());
         Assert.Equal(new Vector3(110, -10, 0), root.GetChild(1).localPosition);
         Assert.Empty(Engine.Exceptions);
     }
